@@ -87,6 +87,7 @@ public class Biller : MonoBehaviour {
     }
 
     private void onBillerReady(UnibillState result) {
+        errors = Unibiller.Errors;
         if (result == UnibillState.SUCCESS || result == UnibillState.SUCCESS_WITH_ERRORS) {
             // Restore purchase on first time when store is ready, otherwise buying could fail
             if (!PlayerPrefs.HasKey(PREF_TRANSACTIONS_RESTORED)) {

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void VoidDelegate();
-
 /// <summary>
 /// Single app-wide controller; scenes, sounds and the transition mask are reached through the
 /// static instance set when Unity constructs the component.

@@ -20,6 +20,7 @@ public class Loader : MonoBehaviour {
 	
 	private void Start() {
 		operation = Application.LoadLevelAdditiveAsync(level);
+		progressBar.operation = operation;
 	}
 
 	private void Update() {
