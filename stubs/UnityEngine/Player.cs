@@ -233,7 +233,7 @@ namespace UnityEngine
         {
             if (progress < 0.9f)
             {
-                progress = Mathf.Min(0.9f, progress + 0.3f);
+                progress = Mathf.Min(0.9f, progress + 0.1f);
                 return;
             }
             Engine.LoadScene(sceneName);
