@@ -452,7 +452,12 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject;
             if (source == null && original is Component) source = ((Component)original).gameObject;
-            if (source == null) return original.CloneAsset();
+            if (source == null)
+            {
+                Object copy = original.CloneAsset();
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             bool wasLoading = loading;
             loading = true;
