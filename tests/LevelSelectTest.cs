@@ -38,7 +38,7 @@ public class LevelSelectTest : GameTest
 		Assert.DoesNotContain("Time2", screen);
 		Assert.DoesNotContain("Level2Star", screen);
 		// Level 5 is completed but locked: no time or stars, greyed, padlocked.
-		Assert.Contains("Level5: [level5] colour #CCCCCC alpha 0.90 (tap)", screen);
+		Assert.Contains("Level5: [level5] colour #CCCCCC (tap)", screen);
 		Assert.Contains("Padlock5: [padlock]", screen);
 		Assert.Contains("Padlock6: [padlock]", screen);
 		Assert.DoesNotContain("Time5", screen);
@@ -71,12 +71,14 @@ public class LevelSelectTest : GameTest
 		Start();
 		for (int i = 1; i <= Scenes.IMAGES_COUNT; i++) new Level(i, 3, Difficulty.Easy).saveAsCompleted(20, 3);
 		string screen = Levels("ButtonEasy");
-		Run("wait 2");
 		Assert.DoesNotContain("Padlock", screen);
 		Assert.Contains("Time6: \"0:20\"", screen);
 		Assert.Contains("LabelCompleted: \"All levels completed!\" colour #00FF00", screen);
-		foreach (LevelImage li in Find<LevelSelectController>().GetComponentsInChildren<LevelImage>()) {
-			Assert.Equal(Vector3.one, li.transform.localScale);
+		for (int i = 0; i < 45; i++) {
+			Run("wait 0.03");
+			foreach (LevelImage li in Find<LevelSelectController>().GetComponentsInChildren<LevelImage>()) {
+				Assert.Equal(Vector3.one, li.transform.localScale);
+			}
 		}
 	}
 
@@ -87,10 +89,14 @@ public class LevelSelectTest : GameTest
 		new Level(1, 3, Difficulty.Easy).saveAsCompleted(30, 3);
 		new Level(2, 3, Difficulty.Easy).saveAsCompleted(30, 3);
 		Levels("ButtonEasy");
-		Run("wait 1.2");
-		Assert.True(Named("Level3").transform.localScale.x > 1.01f);
-		Assert.Equal(1f, Named("Level2").transform.localScale.x);
-		Assert.Equal(1f, Named("Level4").transform.localScale.x);
+		float largest = 0;
+		for (int i = 0; i < 45; i++) {
+			Run("wait 0.03");
+			largest = Mathf.Max(largest, Named("Level3").transform.localScale.x);
+			Assert.Equal(1f, Named("Level2").transform.localScale.x);
+			Assert.Equal(1f, Named("Level4").transform.localScale.x);
+		}
+		Assert.True(largest > 1.05f);
 		UIPanel clip = Named("ScrollView").GetComponent<UIPanel>();
 		Vector3[] corners = clip.worldCorners;
 		Vector3 centre = (corners[0] + corners[2]) * 0.5f;
@@ -144,9 +150,12 @@ public class LevelSelectTest : GameTest
 		int asked = 0;
 		Unibiller.onPurchaseCancelled += item => asked++;
 		Levels("ButtonEasy");
-		Run("click Level5", "wait 0.5", "click Yes", "wait 0.5");
+		Run("click Level5", "wait 0.5", "click Yes");
+		for (int i = 0; i < 60 && !Camera2D.inputActive; i++) Run("wait 0.03");
+		Assert.True(Camera2D.inputActive);
+		Run("wait 0.15");
 		Assert.Equal(0, asked);
-		Run("wait 0.5");
+		Run("wait 0.1");
 		Assert.Equal(1, asked);
 		string screen = Run("show");
 		Assert.Contains("panel Main", screen);
