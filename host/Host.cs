@@ -278,8 +278,8 @@ public static class Host
 			sb.Append("board " + board.puzzle.size + "x" + board.puzzle.size + ", " + board.notPlacedShapesCount + " pieces to place, " + board.missedShapes + " missed\n");
 			foreach (Plane2D plane in o.GetComponentsInChildren<Plane2D>()) {
 				Texture t = plane.material.mainTexture;
-				string picture = t == null ? "nothing" : t.name.Length == 0 || t.name.StartsWith("(") ? "picture" + t.name : t.name;
-				if (plane.isVisible()) sb.AppendFormat(CultureInfo.InvariantCulture, "  {0}: {1}, alpha {2:0.00}\n", plane.name, picture, plane.alpha);
+				string picture = t == null ? "" : t.name.Length == 0 || t.name.StartsWith("(") ? "picture" + t.name : t.name;
+				if (plane.isVisible() && t != null) sb.AppendFormat(CultureInfo.InvariantCulture, "  {0}: {1}, alpha {2:0.00}\n", plane.name, picture, plane.alpha);
 			}
 			foreach (Shape s in shapes) {
 				Vector3 at = world.InverseTransformPoint(s.t.position);
