@@ -83,14 +83,22 @@ public static class Host
 	// ---------------------------
 
 	/// <summary>The enabled camera of highest depth that draws the layer.</summary>
-	static Camera cameraFor(GameObject go)
+	static Camera cameraFor(int layer)
 	{
 		Camera best = null;
 		foreach (GameObject o in Engine.sceneObjects) {
 			Camera c = o.GetComponent<Camera>();
-			if (c != null && c.enabled && o.activeInHierarchy && (c.cullingMask & (1 << go.layer)) != 0 && (best == null || c.depth > best.depth)) best = c;
+			if (c != null && c.enabled && o.activeInHierarchy && (c.cullingMask & (1 << layer)) != 0 && (best == null || c.depth > best.depth)) best = c;
 		}
 		return best;
+	}
+
+	/// <summary>The point's place on the screen, or null when the camera does not see it.</summary>
+	static Vector3? onScreen(Camera cam, Vector3 world)
+	{
+		Vector3 p = cam.WorldToScreenPoint(world);
+		if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height || p.z < cam.nearClipPlane || p.z > cam.farClipPlane) return null;
+		return p;
 	}
 
 	static GameObject find(string name)
@@ -108,12 +116,10 @@ public static class Host
 
 	static Vector3? screenPoint(GameObject go)
 	{
-		Camera cam = cameraFor(go);
+		Camera cam = cameraFor(go.layer);
 		Collider c = go.GetComponent<Collider>();
 		if (cam == null || c == null) return null;
-		Vector3 p = cam.WorldToScreenPoint(c.bounds.center);
-		if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height || p.z < cam.nearClipPlane || p.z > cam.farClipPlane) return null;
-		return p;
+		return onScreen(cam, c.bounds.center);
 	}
 
 	/// <summary>The object a touch at the point reaches: the first enabled collider the camera's ray hits.</summary>
@@ -137,7 +143,7 @@ public static class Host
 	public static string Click(string name)
 	{
 		GameObject go = find(name);
-		Camera cam = cameraFor(go);
+		Camera cam = cameraFor(go.layer);
 		Vector3 point = screenPoint(go).Value;
 		GameObject hit = touch(cam, point);
 		if (hit != null) {
@@ -155,7 +161,7 @@ public static class Host
 	public static string Drag(string name, float x, float z)
 	{
 		GameObject go = find(name);
-		Camera cam = cameraFor(go);
+		Camera cam = cameraFor(go.layer);
 		Vector3 from = screenPoint(go).Value;
 		Transform world = boardRoot();
 		Vector3 target = world == null ? new Vector3(x, 0, z) : world.TransformPoint(new Vector3(x, 0, z));
@@ -196,11 +202,7 @@ public static class Host
 	{
 		StringBuilder sb = new StringBuilder();
 		sb.AppendFormat(CultureInfo.InvariantCulture, "-- at {0:0.0} s --\n", Time.time);
-		Camera ui = null;
-		foreach (GameObject o in Engine.sceneObjects) {
-			Camera c = o.GetComponent<Camera>();
-			if (c != null && c.enabled && o.activeInHierarchy && o.layer == Scenes.UI_LAYER) ui = c;
-		}
+		Camera ui = cameraFor(Scenes.UI_LAYER);
 		string printed = null;
 		foreach (GameObject o in Engine.sceneObjects) {
 			if (o.transform.parent == null) showTree(o, ui, sb, 0, null, ref printed);
@@ -218,8 +220,7 @@ public static class Host
 	static bool seen(Camera cam, UIWidget w)
 	{
 		if (cam == null || !w.enabled || w.finalAlpha < 0.01f || w is UILabel && ((UILabel)w).text.Length == 0) return false;
-		Vector3 p = cam.WorldToScreenPoint(w.transform.position);
-		if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height || p.z < cam.nearClipPlane || p.z > cam.farClipPlane) return false;
+		if (!onScreen(cam, w.transform.position).HasValue) return false;
 		UIPanel panel = w.panel;
 		if (panel != null && panel.clipSize != Vector2.zero) {
 			Vector3[] c = panel.worldCorners;

@@ -25,7 +25,8 @@ namespace UnityEngine
 
         public override bool Equals(object o)
         {
-            return this == (o as Object) && (o is Object || o == null);
+            Object other = o as Object;
+            return (o == null || other != null) && this == other;
         }
 
         public override int GetHashCode()
