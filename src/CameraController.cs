@@ -46,6 +46,7 @@ public class CameraController : MonoBehaviour
 
 	// Animation start parameters.
 	private float animDurationStartValue;
+	private float animBackStartY;
 	private float animStartTime;
 
 	// Camera's parameters on the animation starting point.
@@ -80,11 +81,12 @@ public class CameraController : MonoBehaviour
 						state = State.None;
 					}
 				} else {
-					if (deviation.y != 0.0f) {
+					if (deviation.x != 0.0f || deviation.y != 0.0f) {
 						state = State.AnimBack;
 
 						{
-							animDurationStartValue = deviation.y;
+							animDurationStartValue = deviation.x;
+							animBackStartY = deviation.y;
 
 							animStartTime = Time.time;
 						}
@@ -135,8 +137,10 @@ public class CameraController : MonoBehaviour
 							state = State.None;
 
 							deviation.x = 0;
+							deviation.y = 0;
 						} else {
 							deviation.x = animDurationStartValue - animDurationStartValue * delta;
+							deviation.y = animBackStartY - animBackStartY * delta;
 						}
 					}
 					break;
@@ -218,9 +222,10 @@ public class CameraController : MonoBehaviour
 	public void playCompletedAnimation(System.Action callback)
 	{
 		animCompletedStartY = y;
+		animDurationStartValue = deviation.x;
 
 		// Over one second the camera moves to height 30 with a -20 tilt, starting from the current
-		// height.
+		// height and tilt.
 		DeltaAnimator.createAndStart(gameObject, (delta, finished) => {
 			delta = Utils.interpolateDecelerate(delta);
 			

@@ -169,8 +169,10 @@ public class Dialog : MonoBehaviour
 	public	void	hide ()
 	{
 		// Cleared first so a dialog opened from inside the callback becomes current without being
-		// hidden again.
-		current = null;
+		// hidden again; an older dialog leaves the newer one current.
+		if (current == this) {
+			current = null;
+		}
 		visible = false;
 		// Cancels a pending autoHide so a dialog closed early is not hidden twice.
 		this.CancelInvoke ();
@@ -265,6 +267,11 @@ public class Dialog : MonoBehaviour
 
 	private	void	onClick(bool yes)
 	{
+		// A dialog that is already hiding ignores further taps.
+		if (current != this) {
+			return;
+		}
+
 		this.userEvent = true;
 		// Hidden before the callback so the callback may open another dialog as current.
 		this.hide ();

@@ -80,11 +80,11 @@ public class Object2D : MonoBehaviour
         get { return _size; }
         set
         {
-            // A size change does not re-derive the anchor; that happens only when the pivot
-            // changes or on first use.
+            // A size change re-derives the anchor too, as a pivot change does.
             if (value != _size)
             {
                 _size = value;
+                maybeUpdateAnchor();
                 notifySizeChange();
             }
         }

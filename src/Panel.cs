@@ -44,7 +44,7 @@ public class Panel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Alpha stays as it was until delta passes 0.4, then ramps linearly to 1 at delta 1. For
+	/// Alpha stays 0 until delta passes 0.4, then ramps linearly to 1 at delta 1. For
 	/// example, delta 0.7 gives 0.3 × 1.667 ≈ 0.5.
 	/// </summary>
 	public void show(float delta) {
@@ -52,6 +52,8 @@ public class Panel : MonoBehaviour {
 			delta -= .4f;
 			// 1/.6 = 1.667
 			uiPanel.alpha = 1.667f * delta;
+		} else {
+			uiPanel.alpha = 0f;
 		}
 	}
 

@@ -21,8 +21,8 @@ public class ScaleFlasher : MonoBehaviour
     void Awake()
     {
         // Update only runs while a flash is pending or running, so it stays off until
-        // maybeStartFlashing.
-        enabled = false;
+        // maybeStartFlashing; with flashOnStart it stays on so that Start runs and starts one.
+        enabled = flashOnStart;
     }
 
     void Start()

@@ -77,7 +77,8 @@ public class Sound : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades from full volume to zero whatever the volume was before, and stops only when finished.
+    /// Fades from full volume to zero whatever the volume was before, and stops only when finished,
+    /// leaving the volume full again for the next play.
     /// </summary>
     private void fadeDown(float delta, bool finisht)
     {
@@ -85,6 +86,7 @@ public class Sound : MonoBehaviour
         if(finisht)
         {
             source.Stop();
+            volume = 1.0f;
         }
     }
 }

@@ -138,12 +138,12 @@ public class Utils
 
     public static Texture2D cloneAsGrayscale(Texture2D tex, Texture2D mask)
     {       
-        Texture2D col = UnityEngine.Object.Instantiate(tex) as Texture2D;
-        
         if (tex.width != mask.width || tex.height != mask.height)
         {
             throw new Exception("tex.width != mask.width || tex.height != mask.height");
         }
+
+        Texture2D col = UnityEngine.Object.Instantiate(tex) as Texture2D;
 
         // Each channel is 60% texture plus 40% mask before graying: texture 1.0 and mask 0.5 give
         // 0.6 + 0.2 = 0.8.

@@ -181,6 +181,27 @@ public class GameplayTest : GameTest
 		Assert.True(PieceNamed("Piece1-1").locked);
 	}
 
+	[Theory]
+	[InlineData(10, 20)]
+	[InlineData(10, 0)]
+	public void ViewTurnedBackFromTheGyroscopeLevelsTheCameraFromAnyTilt(float x, float y)
+	{
+		Start();
+		Play("ButtonEasy", 1);
+		Transform rig = Find<CameraController>().transform;
+		Input.gyro.attitude = Quaternion.Euler(x, y, 0);
+		try {
+			game.SendMessage("changeView");
+			Run("wait 0.1");
+			Assert.True(Quaternion.Angle(rig.localRotation, Quaternion.identity) > 5);
+			game.SendMessage("changeView");
+			Run("wait 0.4");
+			Assert.True(Quaternion.Angle(rig.localRotation, Quaternion.identity) < 0.1f);
+		} finally {
+			Input.gyro.attitude = Quaternion.identity;
+		}
+	}
+
 	// ---------------------------
 	// the board per difficulty
 	// ---------------------------

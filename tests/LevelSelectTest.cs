@@ -106,6 +106,20 @@ public class LevelSelectTest : GameTest
 	}
 
 	[Fact]
+	public void FlasherSetToFlashOnStartFlashesAfterItsDelay()
+	{
+		Start();
+		GameObject target = new GameObject("Flashed");
+		target.AddComponent<ScaleFlasher>().target = target;
+		float largest = 0;
+		for (int i = 0; i < 100; i++) {
+			Run("wait 0.03");
+			largest = Mathf.Max(largest, target.transform.localScale.x);
+		}
+		Assert.True(largest > 1.05f);
+	}
+
+	[Fact]
 	public void OpenLevelTapPlaysClickAndStartsThatLevel()
 	{
 		Start();

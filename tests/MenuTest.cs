@@ -169,6 +169,18 @@ public class MenuTest : GameTest
 	}
 
 	[Fact]
+	public void AmbientFadedOutAndPlayedAgainIsHeard()
+	{
+		Start();
+		GameApplication.instance.ambientSound.stop(0.5f);
+		Run("wait 0.6");
+		Assert.False(audio("ambient").isPlaying);
+		GameApplication.instance.ambientSound.play();
+		Assert.True(audio("ambient").isPlaying);
+		Assert.True(audio("ambient").volume > 0);
+	}
+
+	[Fact]
 	public void GameVolumeButtonStartsInStepAndSwitchesTheMenuOneToo()
 	{
 		Start();
@@ -214,6 +226,17 @@ public class MenuTest : GameTest
 		Assert.Contains("panel Main", screen);
 		Assert.False(Engine.quit);
 		Assert.False(GameApplication.instance.mask.visible);
+	}
+
+	[Fact]
+	public void DialogTappedTwiceWhileItHidesAnswersOnce()
+	{
+		Start();
+		int answers = 0;
+		Dialog.ask("Twice?", (bool yes) => answers++);
+		Run("wait 1", "click Yes", "click Yes", "wait 1");
+		Assert.Equal(1, answers);
+		Assert.DoesNotContain("_Dialog", Run("show"));
 	}
 
 	[Fact]

@@ -158,4 +158,16 @@ public class RulesTest : GameTest
 		Assert.Equal(calls, times.Count);
 		Assert.True(timer.isFinisht);
 	}
+
+	[Fact]
+	public void ResizingAPlaneWithACornerPivotMovesItsAnchorAlong()
+	{
+		Object2D plane = new GameObject("Plane").AddComponent<Object2D>();
+		plane.pivot = Pivot.TopRight;
+		plane.size = new Vector2(4, 2);
+		Assert.Equal(new Vector2(4, 2), plane.anchor);
+		plane.size = new Vector2(2, 6);
+		Assert.Equal(new Vector2(2, 6), plane.anchor);
+		Assert.Equal(Vector2.zero, plane.worldCenter - new Vector2(-1, -3));
+	}
 }
