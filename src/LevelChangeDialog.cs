@@ -90,7 +90,8 @@ public class LevelChangeDialog : MonoBehaviour {
 	}
 
 	private void onOk(GameObject go) {
-		// The callback runs before the fade-out starts.
+		// The callback runs before the fade-out starts, and a second tap during it is ignored.
+		UIEventListener.Get(buttonOk).onClick = null;
 		if(callback != null) {
 			callback.Invoke();
 		}

@@ -190,7 +190,7 @@ public class LevelSelectTest : GameTest
 		string screen = Run("show");
 		Assert.Contains("dialog _LevelChangeDialog", screen);
 		Assert.Contains("Ok: [ok] (tap)", screen);
-		Run("click Ok");
+		Run("click Ok", "click Ok");
 		Assert.Equal(1, called);
 		Run("wait 0.5");
 		Assert.DoesNotContain("LevelChangeDialog", Run("show"));
