@@ -168,6 +168,6 @@ public class RulesTest : GameTest
 		Assert.Equal(new Vector2(4, 2), plane.anchor);
 		plane.size = new Vector2(2, 6);
 		Assert.Equal(new Vector2(2, 6), plane.anchor);
-		Assert.Equal(Vector2.zero, plane.worldCenter - new Vector2(-1, -3));
+		Assert.Equal(new Vector2(-1, -3), plane.worldCenter);
 	}
 }
