@@ -26,7 +26,6 @@ public class GameApplication : MonoBehaviour {
 	const string CHINESE = "Chinese";
 	
 	private static GameApplication _instance;
-	private static Dictionary<string, int> bl;
 
 	public Sound ambientSound;
 	private Dictionary<string, Scene> scenes = new Dictionary<string, Scene>();
