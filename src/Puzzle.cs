@@ -21,7 +21,7 @@ public abstract class Puzzle : MonoBehaviour {
 	
 	private PuzzleRandomLayout[] randomLayouts;
 	private Vector2[][] _centers;
-	private Shape[][] __shapes;
+	private Shape[][] _shapeGrid;
 	private Shape[] _allShapes;
 
 	public Puzzle(int size, PuzzleRandomLayout[] randomLayouts) {
@@ -76,17 +76,17 @@ public abstract class Puzzle : MonoBehaviour {
 	private void Awake () {
 		if(Application.isPlaying) {
 			// standalone shapes
-			__shapes = new Shape[_shapes.Length][];
+			_shapeGrid = new Shape[_shapes.Length][];
 			// standalone centers
-			_centers = new Vector2[__shapes.Length][];
+			_centers = new Vector2[_shapeGrid.Length][];
 
 			List<Shape> allShapes = new List<Shape>();
 
-			for(int i=0;i<__shapes.Length;i++) {
-				__shapes[i] = new Shape[_shapes[i].row.Length];
+			for(int i=0;i<_shapeGrid.Length;i++) {
+				_shapeGrid[i] = new Shape[_shapes[i].row.Length];
 				_centers[i] = new Vector2[_shapes[i].row.Length];
 				
-				for(int j=0;j<__shapes[i].Length;j++) {
+				for(int j=0;j<_shapeGrid[i].Length;j++) {
 					Shape shape = _shapes[i].row[j];
 					shape.renderer.sharedMaterial = material;
 					shape.init(i, j);
@@ -94,7 +94,7 @@ public abstract class Puzzle : MonoBehaviour {
 					// taken after init.
 					Vector3 c = shape.renderer.bounds.center;
 					_centers[i][j] = new Vector2(c.x, c.z);
-					__shapes[i][j] = shape;
+					_shapeGrid[i][j] = shape;
 					// The flat list is in row-major order, and that order is the index used by the
 					// random layouts.
 					allShapes.Add(shape);
