@@ -6,7 +6,7 @@ public class CameraController : MonoBehaviour
 	/// AnimIntro and AnimCompleded are never entered in Update; those animations run through
 	/// DeltaAnimator.
 	/// </summary>
-	private enum State : int
+	private enum State
 	{
 		None,
 		AnimIntro,
@@ -45,7 +45,7 @@ public class CameraController : MonoBehaviour
 	private float animCompletedStartY;
 
 	// Animation start parameters.
-	private float animDurationStartValue;
+	private float animStartDeviation;
 	private float animBackStartY;
 	private float animStartTime;
 
@@ -85,7 +85,7 @@ public class CameraController : MonoBehaviour
 						state = State.AnimBack;
 
 						{
-							animDurationStartValue = deviation.x;
+							animStartDeviation = deviation.x;
 							animBackStartY = deviation.y;
 
 							animStartTime = Time.time;
@@ -139,7 +139,7 @@ public class CameraController : MonoBehaviour
 							deviation.x = 0;
 							deviation.y = 0;
 						} else {
-							deviation.x = animDurationStartValue - animDurationStartValue * delta;
+							deviation.x = animStartDeviation - animStartDeviation * delta;
 							deviation.y = animBackStartY - animBackStartY * delta;
 						}
 					}
@@ -165,7 +165,7 @@ public class CameraController : MonoBehaviour
 			orientationFix = Quaternion.identity;
 
 			ScreenOrientation sc = Screen.orientation;
-			if (sc == ScreenOrientation.LandscapeLeft || sc == ScreenOrientation.LandscapeLeft) {
+			if (sc == ScreenOrientation.LandscapeLeft) {
 				orientationFix = Quaternion.Euler(0, 0, -90);
 			}
 			else if (sc == ScreenOrientation.LandscapeRight) {
@@ -222,7 +222,7 @@ public class CameraController : MonoBehaviour
 	public void playCompletedAnimation(System.Action callback)
 	{
 		animCompletedStartY = y;
-		animDurationStartValue = deviation.x;
+		animStartDeviation = deviation.x;
 
 		// Over one second the camera moves to height 30 with a -20 tilt, starting from the current
 		// height and tilt.
@@ -230,7 +230,7 @@ public class CameraController : MonoBehaviour
 			delta = Utils.interpolateDecelerate(delta);
 			
 			y = Mathf.Lerp(animCompletedStartY, animCompletedEndY, delta);
-			deviation.x = Mathf.Lerp(animDurationStartValue, animCompletedEndDeviation, delta);
+			deviation.x = Mathf.Lerp(animStartDeviation, animCompletedEndDeviation, delta);
 
 			applyDeviation();
 
