@@ -47,12 +47,12 @@ public class Camera3D : MonoBehaviour
 		_cam = Camera.main;
 
 		// Fov adjustment for wide screens.
-		float ct = 1.33333333f;
-		float wt = 1.77777778f;
-		float delta = wt - ct;
+		float minAspect = 1.33333333f;
+		float maxAspect = 1.77777778f;
+		float delta = maxAspect - minAspect;
 		float aspect = _cam.aspect;
-		aspect = Mathf.Clamp(aspect, ct, wt);
-		float progress = (aspect - ct) / delta;
+		aspect = Mathf.Clamp(aspect, minAspect, maxAspect);
+		float progress = (aspect - minAspect) / delta;
 		_cam.fieldOfView = 14 - 3 * progress;
 	}
 
