@@ -73,8 +73,7 @@ public class Camera2D : MonoBehaviour
 
 	public float height {
 		get {
-			float height = cam.orthographicSize * 2;
-			return height;
+			return cam.orthographicSize * 2;
 		}	
 	}
 #endregion

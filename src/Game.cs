@@ -210,7 +210,7 @@ public class Game : Scene
 		if (this.labelCounterClone != null) {
 			// d falls from 1 to 0 within each 0.3 span of the remaining fraction, e.g. at
 			// remaining 0.75 with count 2, d = (0.75 - 0.6) / 0.3 = 0.5.
-			float d = (1 - delta - ((float)count * 0.3f)) / 0.3f;
+			float d = (1 - delta - count * 0.3f) / 0.3f;
 
 			labelCounterClone.alpha = d * 0.5f;
 			labelCounterClone.cachedTransform.localScale = Vector3.Lerp(Vector3.one, new Vector3(4, 4, 1), 1-d);

@@ -61,8 +61,7 @@ public class Plane2D : Object2D
         {
             // The value is not clamped, so values outside 0..1 wrap when cast to a byte. Example:
             // 0.5 becomes 127.
-            byte a = (byte)(value * 255);
-            _color.a = a;
+            _color.a = (byte)(value * 255);
             updateVertexsColors();
             // A colour with an alpha of zero disables the renderer as well as fading the vertices.
             updateVisible();
@@ -171,8 +170,7 @@ public class Plane2D : Object2D
 
     protected virtual void updateVisible()
     {
-        bool visible = isVisible();
-        this.r.enabled = visible;
+        this.r.enabled = isVisible();
     }
 
     void maybeCreateMesh()
