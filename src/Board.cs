@@ -383,7 +383,7 @@ public void init(Puzzle puzzle, Texture2D puzzleTexture, Texture2D patternTextur
 	/// </summary>
 	private bool hitsBoard(Shape shape)
 	{
-		Ray ray = new Ray(shape.center, new Vector3(0.0f, -1.0f, 0.0f));
+		Ray ray = new Ray(shape.center, Vector3.down);
 		Debug.DrawRay(ray.origin, ray.direction, Color.black, 2.0f);
 		RaycastHit[] hits = Physics.RaycastAll(ray);
 

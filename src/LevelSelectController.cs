@@ -73,7 +73,7 @@ public class LevelSelectController : MonoBehaviour {
 					li.timeInSeconds = time;
 					li.score = li.level.completedScore;
 				} else {
-					li.image.color = new Color(1, 1, 1, 1);
+					li.image.color = Color.white;
 					li.timeInSeconds = null;
 					li.score = null;
 					// The first unlocked, uncompleted level is flashed and centred when shown.

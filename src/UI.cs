@@ -104,9 +104,7 @@ public class UI
     {
         Mesh result = new Mesh();
         updateMeshVertices(result, anchor, size);
-        result.uv = new Vector2[] {
-			new Vector2(0f,1f), new Vector2(1f,1f), new Vector2(1f,0f), new Vector2(0f,0f)
-		};
+        result.uv = DEFAULT_UV;
         // The two triangles 0-1-2 and 2-3-0 cover the quad, wound clockwise as seen from the
         // default camera.
         result.triangles = new int[] { 0,1,2, 2,3,0 };
@@ -124,9 +122,7 @@ public class UI
         Mesh result = new Mesh();
         result.vertices = vertices;
         result.RecalculateBounds();
-        result.uv = new Vector2[] {
-			new Vector2(0f,1f), new Vector2(1f,1f), new Vector2(1f,0f), new Vector2(0f,0f)
-		};
+        result.uv = DEFAULT_UV;
         result.triangles = new int[] { 0,1,2, 2,3,0 };
         // Should really only be called if the mesh is lit.
         result.RecalculateNormals();
