@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6 typed into the host: load, countdown, board, dragging, completion and after.</summary>
+/// <summary>A game played through the host: load, countdown, board, dragging, completion and after.</summary>
 public class GameplayTest : GameTest
 {
 	static readonly Regex PIECE = new Regex(@"^  (Piece\S+): at (\S+) (\S+), slot (\S+) (\S+)(, locked)?$", RegexOptions.Multiline);

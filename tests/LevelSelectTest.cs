@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5 typed into the host: the Levels panel, open and locked levels, the full-version offer and the level-change dialog.</summary>
+/// <summary>Level select through the host: the Levels panel, open and locked levels, the full-version offer and the level-change dialog.</summary>
 public class LevelSelectTest : GameTest
 {
 	public LevelSelectTest()

@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu's jobs typed into the host: size, difficulty, language, sound, back and quit, title.</summary>
+/// <summary>The menu through the host: size, difficulty, language, sound, back and quit, title.</summary>
 public class MenuTest : GameTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: score, next level, results, time text, grayscale, animators.</summary>
+/// <summary>The game rules: score, next level, results, time text, grayscale, animators.</summary>
 public class RulesTest : GameTest
 {
 	[Theory]
