@@ -1,34 +1,15 @@
 // Part of the small working replacement for the NGUI asset (outside code that can't be had), written from its callers.
 using UnityEngine;
 
-public class UIPanel : MonoBehaviour
+public class UIPanel : UIRect
 {
 	[SerializeField] private float mAlpha = 1f;
 	[SerializeField] private Vector2 mClipOffset;
 	[SerializeField] private Vector2 mClipSize;
 
-	[System.NonSerialized] private Transform mTrans;
-	[System.NonSerialized] private GameObject mGo;
-
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
 	public Vector2 clipSize { get { return mClipSize; } set { mClipSize = value; } }
-
-	public Transform cachedTransform
-	{
-		get {
-			if (mTrans == null) mTrans = transform;
-			return mTrans;
-		}
-	}
-
-	public GameObject cachedGameObject
-	{
-		get {
-			if (mGo == null) mGo = gameObject;
-			return mGo;
-		}
-	}
 
 	public float finalAlpha
 	{

@@ -1,15 +1,12 @@
 // Part of the small working replacement for the NGUI asset (outside code that can't be had), written from its callers.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
+public class UIWidget : UIRect
 {
 	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected int mWidth = 100;
 	[SerializeField] protected int mHeight = 100;
 	[SerializeField] protected int mDepth = 0;
-
-	[System.NonSerialized] private Transform mTrans;
-	[System.NonSerialized] private GameObject mGo;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public int width { get { return mWidth; } set { mWidth = value; } }
@@ -23,22 +20,6 @@ public class UIWidget : MonoBehaviour
 			Color c = mColor;
 			c.a = value;
 			mColor = c;
-		}
-	}
-
-	public Transform cachedTransform
-	{
-		get {
-			if (mTrans == null) mTrans = transform;
-			return mTrans;
-		}
-	}
-
-	public GameObject cachedGameObject
-	{
-		get {
-			if (mGo == null) mGo = gameObject;
-			return mGo;
 		}
 	}
 
